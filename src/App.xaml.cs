@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace RuntimeTest
+{
+    public partial class App : Application
+    {
+    }
+}
