@@ -49,7 +49,7 @@ namespace RuntimeTest
         {
             // The match ignores case and accepts any service under the registered root. Other
             // servers get a null task instead of a credential.
-            if (info.ServiceUri.AbsoluteUri.ToLower().Contains(@"gis.city.example/arcgis/rest/services"))
+            if ((info.ServiceUri.Authority + info.ServiceUri.AbsolutePath).ToLower().StartsWith(@"gis.city.example/arcgis/rest/services"))
             {
                 return CreatePrilalioAgsConnectionAsync(info);
             }
