@@ -116,13 +116,13 @@ namespace RuntimeTest
             {
                 // Create a SelectableLayer object to hold additional data
                 // e.g. FeatureTable, QueryResults etc...
-                SelectableLayer _selectableLayer = new SelectableLayer(subLoopLayer);
+                SelectableLayer selectableLayer = new SelectableLayer(subLoopLayer);
 
                 // Load layer
-                bool loaded = await _selectableLayer.Load();
+                bool loaded = await selectableLayer.Load();
                 if (loaded)
                 {
-                    _selectableLayers.Add(_selectableLayer);
+                    _selectableLayers.Add(selectableLayer);
                 }
             }
 
